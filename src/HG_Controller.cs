@@ -653,3 +653,9 @@ public class HG_Controller_Sprites
 {    
    public Sprite[] sprites;
 }
+
+public enum HG_Controller_Type
+{
+    Basic,
+    Neon
+}

@@ -290,6 +290,11 @@ public class HG_Draw : MonoBehaviour
                         boxColliders[i].transform.SetParent(raycastHit2D.transform);
                     }
 
+                    // The older curve's own segments join the list too, so that ActivateCollider
+                    // keeps them in place when it moves the body to its new centre of mass.
+                    boxColliders.Clear();
+                    boxColliders.AddRange(System.Array.ConvertAll(raycastHit2D.transform.GetComponentsInChildren<BoxCollider2D>(), b => b.transform));
+
                     Destroy(curColl);
                     curColl = raycastHit2D.collider.gameObject.GetComponent<CompositeCollider2D>();                    
 

@@ -47,14 +47,15 @@ public class HG_Level : MonoBehaviour {
         FindAllRigidbody();
         Save();
         CreateShadow();
-    }
-
-    void Start()
-    {
+        // Hidden here, at Instantiate, so that HG_Controller.Init's ShowHint on level 1 stays.
         if(hintObject != null)
         {
             hintObject.SetActive(false);
         }
+    }
+
+    void Start()
+    {
         ball.gameObject.SetActive(false);
         ball2.gameObject.SetActive(false);
         SetEnablePhysics(false);

@@ -53,7 +53,7 @@ public class HG_SelectItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every lock type currently returns false, so no item is ever locked.
+    /// LevelReached locks the item while the saved current level is below unlockValue.
     /// </summary>
     bool CheckIsLock()
     {
@@ -63,7 +63,7 @@ public class HG_SelectItem : MonoBehaviour {
                 return false;
 
             case HG_SelectItem_LockType.LevelReached:
-                break;
+                return PlayerPrefs.GetInt("HG_Controller_CurrentLevel", 1) < unlockValue;
 
         }
         return false;
@@ -83,4 +83,17 @@ public class HG_SelectItem : MonoBehaviour {
 
 
 
+}
+
+public enum HG_SelectItem_Type
+{
+    Balls,
+    BackGround,
+    ColorLine
+}
+
+public enum HG_SelectItem_LockType
+{
+    None,
+    LevelReached
 }

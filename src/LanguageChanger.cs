@@ -5,7 +5,7 @@ public class LanguageChanger : MonoBehaviour
     public SpriteLanguageInfo[] spritesLanguageInfo;
     public LabelLanguageInfo[] labelsLanguageInfo;
     /// <summary>
-    /// Inverts the result: a Russian system then gets English, others stay English.
+    /// Swaps the two languages: a Russian system then gets English, any other Russian.
     /// </summary>
     public bool IsDebugInverseLanguages;
 
@@ -18,8 +18,8 @@ public class LanguageChanger : MonoBehaviour
     public void ApplyCurrentlanguage()
     {
         // Only a Russian system language selects Russian; every other language falls back to
-        // English.
-        if (Application.systemLanguage == SystemLanguage.Russian && !IsDebugInverseLanguages)
+        // English, unless IsDebugInverseLanguages swaps the two.
+        if ((Application.systemLanguage == SystemLanguage.Russian) != IsDebugInverseLanguages)
         {
             ApplyRussianLanguage();
         }
@@ -82,5 +82,35 @@ public class SpriteLanguageInfo
             return;
 
         ui2dSprite.sprite2D = english;
+    }
+}
+
+[System.Serializable]
+public class LabelLanguageInfo
+{
+    public UILabel uiLabel;
+    public string russian;
+    public string english;
+
+    public void ApplyRussianLanguage()
+    {
+        // An entry with no target or no text for this language is left unchanged rather than
+        // cleared.
+        if (uiLabel == null)
+            return;
+        if (string.IsNullOrEmpty(russian))
+            return;
+
+        uiLabel.text = russian;
+    }
+
+    public void ApplyEnglishLanguage()
+    {
+        if (uiLabel == null)
+            return;
+        if (string.IsNullOrEmpty(english))
+            return;
+
+        uiLabel.text = english;
     }
 }
