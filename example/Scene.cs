@@ -356,6 +356,8 @@ public class Scene
         foreach (UI2DSprite sprite in Engine.Live<UI2DSprite>().Where(u => u.gameObject.activeInHierarchy && u.GetComponent<HG_SelectItem>() == null))
             lines.Add("sprite " + sprite.name + ": " + sprite.sprite2D + (sprite.fillAmount < 1 ? " fill " + sprite.fillAmount.ToString("0.00") : ""));
         lines.Add("buttons: " + string.Join(", ", buttons.Keys.Where(b => Shown(b) != null)));
+        if (controller.containerWin.activeSelf)
+            lines.Add("win panel open");
         if (controller.curLevel != null && controller.curLevel.hintObject != null && controller.curLevel.hintObject.activeSelf)
             lines.Add("hint shown");
         foreach (HG_Shop_Info info in shop.shopsInfos.Where(i => i.objectShop.activeInHierarchy))

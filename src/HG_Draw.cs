@@ -293,7 +293,10 @@ public class HG_Draw : MonoBehaviour
                     // The older curve's own segments join the list too, so that ActivateCollider
                     // keeps them in place when it moves the body to its new centre of mass.
                     boxColliders.Clear();
-                    boxColliders.AddRange(System.Array.ConvertAll(raycastHit2D.transform.GetComponentsInChildren<BoxCollider2D>(), b => b.transform));
+                    foreach (BoxCollider2D box in raycastHit2D.transform.GetComponentsInChildren<BoxCollider2D>())
+                    {
+                        boxColliders.Add(box.transform);
+                    }
 
                     Destroy(curColl);
                     curColl = raycastHit2D.collider.gameObject.GetComponent<CompositeCollider2D>();                    

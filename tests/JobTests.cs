@@ -353,22 +353,14 @@ public class JobTests : Play
     [InlineData("en_US.UTF-8", true, true)]
     public void Language_FollowsTheSystem_AndTheDebugSwap(string _lang, bool _inverse, bool _russian)
     {
-        string lang = Environment.GetEnvironmentVariable("LANG");
         Environment.SetEnvironmentVariable("LANG", _lang);
-        try
-        {
-            Start();
-            LanguageChanger changer = Engine.Live<LanguageChanger>().Single();
-            changer.IsDebugInverseLanguages = _inverse;
-            changer.ApplyCurrentlanguage();
-            Assert.Equal(_russian ? "logo_ru" : "logo_en", changer.spritesLanguageInfo[0].ui2dSprite.sprite2D.name);
-            Assert.Equal(_russian ? "Соедини шарики линией" : "Draw a line to bring the balls together", changer.labelsLanguageInfo[0].uiLabel.text);
-            Assert.Equal(_lang.StartsWith("ru") ? "Уровень" : "Level", LanguageTexts.Instance.GetText("LevelPassed_01"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("LANG", lang);
-        }
+        Start();
+        LanguageChanger changer = Engine.Live<LanguageChanger>().Single();
+        changer.IsDebugInverseLanguages = _inverse;
+        changer.ApplyCurrentlanguage();
+        Assert.Equal(_russian ? "logo_ru" : "logo_en", changer.spritesLanguageInfo[0].ui2dSprite.sprite2D.name);
+        Assert.Equal(_russian ? "Соедини шарики линией" : "Draw a line to bring the balls together", changer.labelsLanguageInfo[0].uiLabel.text);
+        Assert.Equal(_lang.StartsWith("ru") ? "Уровень" : "Level", LanguageTexts.Instance.GetText("LevelPassed_01"));
     }
 
     [Fact]

@@ -14,6 +14,12 @@ public abstract class Play
     protected HG_Controller C => scene.controller;
     protected HG_Draw D => scene.draw;
 
+    /// <summary>An English system, unless a test sets another.</summary>
+    protected Play()
+    {
+        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+    }
+
     protected void Start(params (string key, int value)[] _saved)
     {
         PlayerPrefs.DeleteAll();
