@@ -156,7 +156,7 @@ public class Scene
         d.colliderPrefab = curve;
         GameObject segment = Go("Segment", prefabs);
         segment.layer = 9;
-        segment.AddComponent<BoxCollider2D>().usedByComposite = true;
+        segment.AddComponent<BoxCollider2D>();
         HG_Mel mel = segment.AddComponent<HG_Mel>();
         mel.parts = melParts.Select(p => Add<SpriteRenderer>(p, segment)).ToArray();
         foreach (SpriteRenderer part in mel.parts)

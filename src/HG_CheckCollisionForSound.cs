@@ -22,8 +22,7 @@ public class HG_CheckCollisionForSound : MonoBehaviour {
 
     private void OnCollisionEnter2D(Collision2D coll)
     {
-        // Names shorter than four characters make Substring throw.
-        if (coll.gameObject.name.Substring(0, 4) != "Drop")
+        if (!coll.gameObject.name.StartsWith("Drop"))
             if (rb.velocity.y <= minVelocity)
             {
                 HG_Controller.Instance.PlaySoundCollision();

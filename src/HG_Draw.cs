@@ -188,7 +188,6 @@ public class HG_Draw : MonoBehaviour
         if (Input.GetMouseButton(0) == false)
         {
             oldMouse = Vector2.zero;
-            oldMouse = mouse;
             return;
         }
 
@@ -412,7 +411,7 @@ public class HG_Draw : MonoBehaviour
         GameObject tempObj = Instantiate(boxcColliderPrefab);
         tempObj.transform.SetParent(curColl.transform);
 
-        BoxCollider2D box = boxcColliderPrefab.GetComponent<BoxCollider2D>();
+        BoxCollider2D box = tempObj.GetComponent<BoxCollider2D>();
 
         tempObj.transform.position = v1 + (v2 - v1) * 0.5f;
         // The extra 0.03 of length makes neighbouring segments overlap, so the composite outline

@@ -29,7 +29,7 @@ public class HG_Mel : MonoBehaviour {
         }
         // Each call shifts the stored multiplier again, so repeated Init calls drift it further.
         colorMultiplier += Random.Range(-0.1f, 0.1f);
-        // Hands, the first foot parts and the mouth are darkened; parts needs at least 12 entries
+        // The left hand, the left foot and the mouth are darkened; parts needs at least 12 entries
         // or this throws.
         parts[3].color *= colorMultiplier;
         parts[4].color *= colorMultiplier;
