@@ -75,8 +75,6 @@ public class HG_Controller : MonoBehaviour
     [Header("GameOver")]
     public int countLoses;
 
-    private float tempFloat;
-    private int tempInt;
     private Color tempClr;
 
     [Header("Cameras For Resize Level")]
@@ -623,9 +621,8 @@ public class HG_Controller : MonoBehaviour
             return;
         }
 
-        Transform tempTransform = curLevel.transform;
         curLevel.curType = hg_Controller_Type;
-        SpriteRenderer[] sprites = tempTransform.GetComponentsInChildren<SpriteRenderer>();
+        SpriteRenderer[] sprites = curLevel.transform.GetComponentsInChildren<SpriteRenderer>();
 
         for (int _i1 = 0; _i1 < sprites.Length; _i1++)
         {

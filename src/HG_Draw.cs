@@ -17,7 +17,6 @@ public class HG_Draw : MonoBehaviour
     public GameObject boxcColliderPrefab;
 
        private float tempFloat;
-    private int tempInt;
     private Vector3 tempVec;
 
     private float screenWidth;
@@ -355,8 +354,7 @@ public class HG_Draw : MonoBehaviour
         // inside ReduceDistance.
         curPoints.Add(_vec);
 
-        tempFloat = (curPoints[curPoints.Count - 1] - curPoints[curPoints.Count - 2]).magnitude;
-        ReduceDistance(tempFloat);
+        ReduceDistance((curPoints[curPoints.Count - 1] - curPoints[curPoints.Count - 2]).magnitude);
     }
 
     /// <summary>

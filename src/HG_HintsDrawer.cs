@@ -18,8 +18,6 @@ public class HG_HintsDrawer : MonoBehaviour
 
     // Update
     float tempFloat;
-    int tempInt;
-    Vector3 tempVec;
 
     // System
     float screenWidth;
@@ -153,7 +151,6 @@ public class HG_HintsDrawer : MonoBehaviour
 
         Add2DCollider(curPoints[curPoints.Count - 1], _vec);
         curPoints.Add(_vec);
-        tempFloat = (curPoints[curPoints.Count - 1] - curPoints[curPoints.Count - 2]).magnitude;
     }
 
     public void Add2DCollider(Vector2 v1, Vector2 v2)
