@@ -609,7 +609,7 @@ public class HG_Controller : MonoBehaviour
     /// </summary>
     public void UpdateSprites()
     {
-        int _tempInt = (int)hg_Controller_Type;
+        int typeIndex = (int)hg_Controller_Type;
 
         if(curLevel == null)
         {
@@ -624,19 +624,19 @@ public class HG_Controller : MonoBehaviour
         curLevel.curType = hg_Controller_Type;
         SpriteRenderer[] sprites = curLevel.transform.GetComponentsInChildren<SpriteRenderer>();
 
-        for (int _i1 = 0; _i1 < sprites.Length; _i1++)
+        for (int j = 0; j < sprites.Length; j++)
         {
             for (int i = 0; i < typeSprites.Length; i++)
             {
-                if (i == _tempInt)
+                if (i == typeIndex)
                 {
                     continue;
                 }
                 for (int i2 = 0; i2 < typeSprites[i].sprites.Length; i2++)
                 {
-                    if (sprites[_i1].sprite == typeSprites[i].sprites[i2])
+                    if (sprites[j].sprite == typeSprites[i].sprites[i2])
                     {
-                        sprites[_i1].sprite = typeSprites[_tempInt].sprites[i2];
+                        sprites[j].sprite = typeSprites[typeIndex].sprites[i2];
 
                     }
                 }

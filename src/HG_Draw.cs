@@ -36,7 +36,7 @@ public class HG_Draw : MonoBehaviour
     [Header("Pen")]
     public Transform pen;
     public float penMaxRotation;
-    float tempRotation;
+    float penSwingPhase;
     bool isPenRight;
 
     [Header("Gray Line")]
@@ -119,8 +119,8 @@ public class HG_Draw : MonoBehaviour
 
         
 
-        tempRotation += deltaRotation;
-        pen.transform.rotation = Quaternion.Euler(0, 0, -30 + Mathf.Sin(tempRotation) * 15);
+        penSwingPhase += deltaRotation;
+        pen.transform.rotation = Quaternion.Euler(0, 0, -30 + Mathf.Sin(penSwingPhase) * 15);
     }    
 
     void UpdateDraw()
@@ -277,9 +277,9 @@ public class HG_Draw : MonoBehaviour
     /// </summary>
     bool CheckEndCurve()
     {
-        for (int _i1 = 0; _i1 < curPoints.Count - 1; _i1++)
+        for (int j = 0; j < curPoints.Count - 1; j++)
         {            
-            if (RayCast(curPoints[_i1], curPoints[_i1 + 1]))
+            if (RayCast(curPoints[j], curPoints[j + 1]))
             {
                 if(raycastHit2D.collider.CompareTag("HG_Curve"))
                 {                    
