@@ -173,21 +173,21 @@ public class HG_Shop : MonoBehaviour {
 
 
     /// <summary>
-    /// These indices follow the same enum order as shopsInfos.
+    /// Each opens the tab at its HG_SelectItem_Type value, the order that shopsInfos follows.
     /// </summary>
     public void OpenShop_Balls()
     {
-        OpenShop(0);
+        OpenShop((int)HG_SelectItem_Type.Balls);
     }
 
     public void OpenShop_BackGrounds()
     {
-        OpenShop(1);
+        OpenShop((int)HG_SelectItem_Type.BackGround);
     }
 
     public void OpenShop_ColorLines()
     {
-        OpenShop(2);
+        OpenShop((int)HG_SelectItem_Type.ColorLine);
     }
 }
 
