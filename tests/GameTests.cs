@@ -4,8 +4,8 @@ using Pet;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, then the rules the jobs rest on.</summary>
-public class JobTests : Play
+/// <summary>One test for each thing the game does, then the rules those rest on.</summary>
+public class GameTests : Play
 {
     [Fact]
     public void Play_LoadsTheSavedLevel_AndShowsLevel1sHintAtOnce()
